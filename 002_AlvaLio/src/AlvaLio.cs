@@ -1,0 +1,42 @@
+namespace AlvaLio
+{
+    using System;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// COM-imported coclass: the runtime creates the native object and routes every member to it,
+    /// so bodies stay extern. ClassInterface(0) means no class interface is generated; calls go
+    /// through IModemUtility.
+    /// </summary>
+    [ComImport, Guid("4A516487-6D3B-4F6B-A9FF-9F9CCF6C0863"), TypeLibType((short) 2), ClassInterface((short) 0)]
+    public class ModemUtilityClass : IModemUtility, ModemUtility
+    {
+        [DispId(1), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string EncryptAESMD5([In, MarshalAs(UnmanagedType.BStr)] string key, [In, MarshalAs(UnmanagedType.BStr)] string plaintext);
+        [DispId(10), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string EthernetDiscover();
+        [DispId(9), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string EventLogToXML([In, MarshalAs(UnmanagedType.Struct)] object raw);
+        [DispId(7), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string GetCommPortList();
+        [DispId(8), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string GetSMSCarrierList();
+        [DispId(2), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string LoadTemplate([In, Out, MarshalAs(UnmanagedType.BStr)] ref string filename);
+        [DispId(6), MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern bool ResetPasswordAuthCheck([In, MarshalAs(UnmanagedType.BStr)] string auth);
+        [DispId(3), MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern void SaveTemplate([In, MarshalAs(UnmanagedType.BStr)] string data);
+    }
+
+    /// <summary>
+    /// Dispatch-only event interface: handlers are matched by DispId, not by name or order.
+    /// </summary>
+    [ComImport, Guid("DA5FD3A3-49DA-41FA-ACF7-123419E573D0"), TypeLibType((short) 0x1000), InterfaceType((short) 2)]
+    public interface _IModemAsyncAccessorEvents
+    {
+        [DispId(1), MethodImpl(MethodImplOptions.InternalCall)]
+        void RequestComplete([In, MarshalAs(UnmanagedType.BStr)] string type);
+    }
+}
