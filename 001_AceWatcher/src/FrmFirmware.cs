@@ -144,6 +144,28 @@ namespace AceWatcher
             }
 		}
 
+        /// <summary>
+        /// Thread of buttonUpdate_Click: runs the updater against the modem of modemSpec.
+        /// </summary>
+        private void UpdateWorker()
+        {
+            FirmwareUpdater updater = new FirmwareUpdater();
+            updater.Init2 += new Init2EventHandler(updater_Init2);
+            updater.Progress += new ProgressEventHandler(updater_Progress);
+            string result = "Update failed!";
+            try
+            {
+                if (updater.Update(modemSpec[1], modemSpec[3])) result = "Update complete";
+                // updater_Init2 has already shown its own error text.
+                else if (labelStatus.Text.StartsWith("Error")) return;
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+            UpdateFWStatus(result);
+        }
+
         private object updater_Init2(object sender, string productStr, string modemRev, string hardwareRev, string softwareRev, string codeAddr)
         {
             if (!System.IO.Directory.Exists("firmware"))

@@ -1,4 +1,4 @@
-using Blue.Private;
+using Win32Imports = Blue.Private.Win32Imports;
 using Blue.Windows;
 using System;
 using System.Collections;
@@ -60,11 +60,11 @@ namespace AceWatcher
             this.strImagePath = strImgPath;
             if (this.bDocked)
             {
-                this.ChangeImage(@"\background\bg_docked.bmp", @"\BtnUndock.bmp");
+                this.ChangeImage(@"/background/bg_docked.bmp", @"/BtnUndock.bmp");
             }
             else
             {
-                this.ChangeImage(@"\background\bg_undocked.bmp", @"\BtnDock.bmp");
+                this.ChangeImage(@"/background/bg_undocked.bmp", @"/BtnDock.bmp");
             }
             this.labelLatitude.Text = strlat;
             this.labelLongitude.Text = strlong;
@@ -87,9 +87,9 @@ namespace AceWatcher
         {
             // strImagePath must already point at a folder holding these bitmaps. Image.FromFile
             // throws if a file is missing.
-            this.btnClose.BackgroundImage = Image.FromFile(strImagePath + @"\BtnClose.bmp");
-            this.btnDock.BackgroundImage = Image.FromFile(strImagePath + @"\BtnDock.bmp");
-            this.ChangeImage(@"\background\bg_undocked.bmp", @"\BtnDock.bmp");
+            this.btnClose.BackgroundImage = Image.FromFile(strImagePath + @"/BtnClose.bmp");
+            this.btnDock.BackgroundImage = Image.FromFile(strImagePath + @"/BtnDock.bmp");
+            this.ChangeImage(@"/background/bg_undocked.bmp", @"/BtnDock.bmp");
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace AceWatcher
                 this.sticky.StickGap = 15;
                 this.sticky.isChild = true;
                 this.sticky.IsSticked = true;
-                this.ChangeImage(@"\background\bg_undocked.bmp", @"\BtnDock.bmp");
+                this.ChangeImage(@"/background/bg_undocked.bmp", @"/BtnDock.bmp");
                 this.bDocked = false;
             }
             else
@@ -214,7 +214,7 @@ namespace AceWatcher
                     }
                 }
                 base.Location = new Point(x, y + height);
-                this.ChangeImage(@"\background\bg_docked.bmp", @"\BtnUndock.bmp");
+                this.ChangeImage(@"/background/bg_docked.bmp", @"/BtnUndock.bmp");
                 this.bDocked = true;
             }
         }

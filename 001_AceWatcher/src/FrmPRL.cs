@@ -300,6 +300,13 @@ namespace AceWatcher
 			labelStatus.Text = msg;
 		}
 
+		private void ConnectModem()
+		{
+			if (accessor != null) return;
+			accessor = new AlvaLio.ModemAccessorClass();
+			accessor.InitUDP("Direct UDP", modemSpec[1], "user", modemSpec[3]);
+		}
+
 		private void DisconnectModem()
 		{
 			accessor.Cancel();

@@ -69,11 +69,11 @@ namespace AceWatcher
             // the current dock state.
             if (bDocked == true)
             {
-                ChangeImage("\\background\\bg_docked.bmp", "\\BtnUndock.bmp");
+                ChangeImage("/background/bg_docked.bmp", "/BtnUndock.bmp");
             }
             else
             {
-                ChangeImage("\\background\\bg_undocked.bmp", "\\BtnDock.bmp");
+                ChangeImage("/background/bg_undocked.bmp", "/BtnDock.bmp");
             }
             this.labelLatitude.Text = strWiFiAvailAP;
             this.labelAPStatus.Text = strWiFiStatus;
@@ -119,13 +119,13 @@ namespace AceWatcher
 
         private void FrmWiFi_Load(object sender, EventArgs e)
         {
-            // Image names start with a backslash, so strImagePath is expected without a trailing
+            // Image names start with a slash, so strImagePath is expected without a trailing
             // separator.
-            btnClose.BackgroundImage = Image.FromFile(strImagePath + "\\BtnClose.bmp");
-            btnDock.BackgroundImage = Image.FromFile(strImagePath + "\\BtnDock.bmp");
+            btnClose.BackgroundImage = Image.FromFile(strImagePath + "/BtnClose.bmp");
+            btnDock.BackgroundImage = Image.FromFile(strImagePath + "/BtnDock.bmp");
 
             // bDocked starts false, so the first load shows the undocked artwork.
-            ChangeImage("\\background\\bg_undocked.bmp", "\\BtnDock.bmp");
+            ChangeImage("/background/bg_undocked.bmp", "/BtnDock.bmp");
 
         }
         private void labelcolor(Color objcolor,bool bvisible)
@@ -205,7 +205,7 @@ namespace AceWatcher
                 this.sticky.isChild = true;
                 this.sticky.IsSticked = true;
 
-                ChangeImage("\\background\\bg_undocked.bmp", "\\BtnDock.bmp");
+                ChangeImage("/background/bg_undocked.bmp", "/BtnDock.bmp");
                 bDocked = false;
             }
             else  //Dock FrmAceWatcher
@@ -232,7 +232,7 @@ namespace AceWatcher
                 }
                 this.Location = new System.Drawing.Point(i, j + ii);
 
-                ChangeImage("\\background\\bg_docked.bmp", "\\BtnUndock.bmp");
+                ChangeImage("/background/bg_docked.bmp", "/BtnUndock.bmp");
 
                 bDocked = true;
             }

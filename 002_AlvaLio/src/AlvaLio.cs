@@ -39,4 +39,26 @@ namespace AlvaLio
         [DispId(1), MethodImpl(MethodImplOptions.InternalCall)]
         void RequestComplete([In, MarshalAs(UnmanagedType.BStr)] string type);
     }
+
+    /// <summary>
+    /// COM-imported coclass of the modem session; calls go through IModemAccessor.
+    /// </summary>
+    [ComImport, Guid("4A39E911-8C56-4148-A30F-1B5CCCA96F87"), TypeLibType((short) 2), ClassInterface((short) 0)]
+    public class ModemAccessorClass : IModemAccessor, ModemAccessor
+    {
+        [DispId(1)]
+        public virtual extern string address { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(2)]
+        public virtual extern string password { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(3), MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern void InitUDP([In, MarshalAs(UnmanagedType.BStr)] string type, [In, MarshalAs(UnmanagedType.BStr)] string address, [In, MarshalAs(UnmanagedType.BStr)] string user, [In, MarshalAs(UnmanagedType.BStr)] string password);
+        [DispId(4), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string Post([In, MarshalAs(UnmanagedType.BStr)] string type, [In, MarshalAs(UnmanagedType.BStr)] string xml);
+        [DispId(5), MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern void Put([In, MarshalAs(UnmanagedType.BStr)] string type, [In, MarshalAs(UnmanagedType.Struct)] object data);
+        [DispId(6), MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern void Cancel();
+        [DispId(7), MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern void Shutdown();
+    }
 }

@@ -69,4 +69,60 @@ namespace AlvaLio
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void RequestComplete([In] [MarshalAs(UnmanagedType.BStr)] string type);
     }
+
+    /// <summary>
+    /// Coclass interface: "new ModemUtility()" creates a ModemUtilityClass.
+    /// </summary>
+    [ComImport]
+    [Guid("33D1700F-F200-4365-BFE2-2959C1E13F28")]
+    [CoClass(typeof(ModemUtilityClass))]
+    public interface ModemUtility : IModemUtility
+    {
+    }
+
+    /// <summary>
+    /// The modem session: members are bound by GUID and DispId, as in IModemUtility.
+    /// </summary>
+    [ComImport]
+    [Guid("1BCAFB08-CA91-48E9-ADE3-C3BDCF96DDA4")]
+    [TypeLibType(4288)]
+    public interface IModemAccessor
+    {
+        [DispId(1)]
+        string address { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; }
+
+        [DispId(2)]
+        string password { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; }
+
+        [DispId(3)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        void InitUDP([In] [MarshalAs(UnmanagedType.BStr)] string type, [In] [MarshalAs(UnmanagedType.BStr)] string address, [In] [MarshalAs(UnmanagedType.BStr)] string user, [In] [MarshalAs(UnmanagedType.BStr)] string password);
+
+        [DispId(4)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        string Post([In] [MarshalAs(UnmanagedType.BStr)] string type, [In] [MarshalAs(UnmanagedType.BStr)] string xml);
+
+        [DispId(5)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        void Put([In] [MarshalAs(UnmanagedType.BStr)] string type, [In] [MarshalAs(UnmanagedType.Struct)] object data);
+
+        [DispId(6)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        void Cancel();
+
+        [DispId(7)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        void Shutdown();
+    }
+
+    /// <summary>
+    /// Coclass interface: "new ModemAccessor()" creates a ModemAccessorClass.
+    /// </summary>
+    [ComImport]
+    [Guid("1BCAFB08-CA91-48E9-ADE3-C3BDCF96DDA4")]
+    [CoClass(typeof(ModemAccessorClass))]
+    public interface ModemAccessor : IModemAccessor
+    {
+    }
 }

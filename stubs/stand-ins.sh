@@ -1,0 +1,40 @@
+# Sourced by start.sh and test.sh: builds the program and starts its stand-ins (see README).
+# The modem stand-in serves on 127.0.0.1 port $ACEWATCHER_MODEM_PORT (17011); the vendor site on
+# 127.0.0.1 port 80, reached as www.modemvendor.example through a line in /etc/hosts.
+ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
+OUT=$ROOT/001_AceWatcher/bin/Debug/net48
+export LD_LIBRARY_PATH=$OUT${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}
+export ALVALIO_SERVER=$OUT/AlvaLioServer.dll
+export MONO_IOMAP=all
+
+build() {
+    dotnet build "$ROOT/AceWatcher.slnx" -v q -nologo "$@" || return 1
+    gcc -shared -fPIC -o "$OUT/libole32.so" "$ROOT/stubs/ole32/ole32.c"
+}
+
+# The vendor site's name goes to this machine.
+add_hosts_line() {
+    grep -q 'www\.modemvendor\.example' /etc/hosts || echo '127.0.0.1 www.modemvendor.example' >> /etc/hosts
+}
+
+# A display: the one given, or a new Xvfb.
+ensure_display() {
+    if [ -z "$DISPLAY" ]; then
+        export DISPLAY=:97
+        Xvfb :97 -screen 0 1280x800x24 >/dev/null 2>&1 &
+        sleep 2
+    fi
+}
+
+# Stand-ins that an earlier start left running are stopped first.
+start_stand_ins() {
+    mkdir -p "$OUT/run"
+    for pid in "$OUT"/run/*.pid; do [ -f "$pid" ] && kill "$(cat "$pid")" 2>/dev/null; rm -f "$pid"; done
+    [ -f "$OUT/run/modem-state.txt" ] || cp "$ROOT/stubs/modem-state.txt" "$OUT/run/modem-state.txt"
+    mono "$ROOT/stubs/Modem/bin/Debug/net48/Modem.exe" "$OUT/run/modem-state.txt" > "$OUT/run/modem.log" 2>&1 &
+    echo $! > "$OUT/run/modem.pid"
+    add_hosts_line
+    python3 -m http.server 80 --bind 127.0.0.1 --directory "$ROOT/stubs/vendorsite" > "$OUT/run/vendorsite.log" 2>&1 &
+    echo $! > "$OUT/run/vendorsite.pid"
+    sleep 1
+}
