@@ -12,7 +12,8 @@ namespace AceWatcher
 {
     /// <summary>
     /// Main window: watches the modem at the stored address, keeps the settings, and opens the GPS
-    /// and Wi-Fi panels and the PRL, firmware and download dialogs.
+    /// and Wi-Fi panels and the PRL, firmware and download dialogs. The dialogs are shown modeless:
+    /// they close with Hide(), which under Mono leaves the owner of a modal dialog disabled.
     /// </summary>
     public class FrmAceWatcher : Form
     {
@@ -258,19 +259,19 @@ namespace AceWatcher
                 + "</newVersion>" + (carrier.GetAttribute("needMSL") == "true" ? "<needMSL/>" : "") + "</body>");
             FrmPRL frm = new FrmPRL(PrlFolder, spec, Value(IdPrlStatus));
             frm.modemSpec = modemSpec;
-            frm.ShowDialog(this);
+            frm.Show(this);
         }
 
         private void menuUpdateFirmware_Click(object sender, EventArgs e)
         {
             FrmFirmware frm = new FrmFirmware(Value(IdFirmware), Value(IdHardware));
             frm.modemSpec = modemSpec;
-            frm.ShowDialog(this);
+            frm.Show(this);
         }
 
         private void menuDownload_Click(object sender, EventArgs e)
         {
-            new FrmDownload(Value(IdFirmware), Value(IdHardware)).ShowDialog(this);
+            new FrmDownload(Value(IdFirmware), Value(IdHardware)).Show(this);
         }
 
         private void menuAlwaysOnTop_CheckedChanged(object sender, EventArgs e)

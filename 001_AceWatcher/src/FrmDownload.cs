@@ -203,8 +203,8 @@ namespace AceWatcher
                 string destPath = PRLlocal_base;
                 ArrayList prlFileNames = new ArrayList();
                 string parentDirectory = destPath.Replace("PRL", "XSL").Replace("prl", "XSL");
-                string newFileName = parentDirectory + "\\" + "prldef.xml";
-                string fileNameBak = parentDirectory + "\\" + "prldef.xml.bak";
+                string newFileName = parentDirectory + "/" + "prldef.xml";
+                string fileNameBak = parentDirectory + "/" + "prldef.xml.bak";
 
                 UpdateStatus("Checking " + parentDirectory + " directory exist");
                 if (System.IO.Directory.Exists(parentDirectory))

@@ -121,6 +121,7 @@ namespace AceWatcher
             this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
             this.Margin = new Padding(2);
             this.Name = "FrmMap";
+            this.StartPosition = FormStartPosition.Manual;
             this.Text = "JalleTro ACEview Map";
             this.Load += new EventHandler(this.FrmMap_Load);
             this.FormClosing += new FormClosingEventHandler(this.FrmMap_FormClosing);
