@@ -26,10 +26,15 @@ ensure_display() {
     fi
 }
 
+stop_stand_ins() {
+    for pid in "$OUT"/run/*.pid; do [ -f "$pid" ] && kill "$(cat "$pid")" 2>/dev/null; rm -f "$pid"; done
+    return 0
+}
+
 # Stand-ins that an earlier start left running are stopped first.
 start_stand_ins() {
+    stop_stand_ins
     mkdir -p "$OUT/run"
-    for pid in "$OUT"/run/*.pid; do [ -f "$pid" ] && kill "$(cat "$pid")" 2>/dev/null; rm -f "$pid"; done
     [ -f "$OUT/run/modem-state.txt" ] || cp "$ROOT/stubs/modem-state.txt" "$OUT/run/modem-state.txt"
     mono "$ROOT/stubs/Modem/bin/Debug/net48/Modem.exe" "$OUT/run/modem-state.txt" > "$OUT/run/modem.log" 2>&1 &
     echo $! > "$OUT/run/modem.pid"

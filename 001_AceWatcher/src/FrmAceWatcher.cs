@@ -34,7 +34,7 @@ namespace AceWatcher
             IdLatitude, IdLongitude, IdHeading, IdSpeed, IdEngineHours, IdWiFiAvailableAP, IdWiFiStatus };
 
         // Paths are relative to the working folder, the program's own.
-        private const string SettingsFile = "AceWatcher.xml";
+        private const string SettingsFile = "settings.xml";
         private const string SkinsFolder = "Skins";
         private const string PrlFolder = "PRL/";
         private const string PrlDefinitions = "XSL/prldef.xml";
