@@ -136,5 +136,4 @@ namespace AceWatcher.Tests
             return main;
         }
     }
-
 }
