@@ -20,8 +20,10 @@ add_hosts_line() {
 # A display: the one given, or a new Xvfb.
 ensure_display() {
     if [ -z "$DISPLAY" ]; then
-        export DISPLAY=:97
-        Xvfb :97 -screen 0 1280x800x24 >/dev/null 2>&1 &
+        local n=97
+        while [ -e /tmp/.X$n-lock ]; do n=$((n + 1)); done
+        export DISPLAY=:$n
+        Xvfb :$n -screen 0 1280x800x24 >/dev/null 2>&1 &
         sleep 2
     fi
 }
