@@ -144,10 +144,11 @@ namespace AceWatcher.Tests
             FrmDownload download = new FrmDownload("4.0.1", "03041A");
             download.Show();
             Get<CheckBox>(download, "checkBoxPRL").Checked = true;
-            Label status = Get<Label>(download, "labelStatus");
-            status.Text = "";
-            Get<Button>(download, "buttonDownload").PerformClick();
-            Assert.True(WaitFor(() => status.Text == "Download done", 20));
+            Button button = Get<Button>(download, "buttonDownload");
+            button.PerformClick();
+            // The worker enables the button again as its last step.
+            Assert.True(WaitFor(() => button.Enabled, 20));
+            Assert.Equal("Download done", Get<Label>(download, "labelStatus").Text);
             return download;
         }
 
