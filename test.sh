@@ -9,9 +9,7 @@ add_hosts_line
 ensure_display
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 bin=$ROOT/tests/AceWatcher.Tests/bin/Debug/net48
-export LD_LIBRARY_PATH=$OUT:$bin:$LD_LIBRARY_PATH
 export ALVALIO_SERVER=$bin/AlvaLioServer.dll
-cp "$OUT/libole32.so" "$bin/"
 mono "$runner" "$bin/AceWatcher.Tests.dll" -parallel none -noshadow -noappdomain "$@" | tee /tmp/acewatcher-tests.log
 status=${PIPESTATUS[0]}
 summary=$(grep -E 'Total: [0-9]+' /tmp/acewatcher-tests.log | tail -1)
