@@ -22,6 +22,9 @@ namespace AceWatcher
         private StickyWindow sticky;
         private string strImagePath = "";
         public string Skin = "Default";
+        // labelcolor runs on every reading, so its fonts are made once.
+        private Font labelFont = new Font("Arial", 8f, FontStyle.Bold);
+        private Font captionFont = new Font("Arial", 10f, FontStyle.Bold);
 
         private IContainer components;
         private GroupBox groupBox1;
@@ -100,41 +103,41 @@ namespace AceWatcher
         {
             this.LabelEngine.Visible = bvisible;
             this.LabelEngine.ForeColor = objcolor;
-            this.LabelEngine.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.LabelEngine.Font = labelFont;
             this.labelHeading.Visible = bvisible;
             this.labelHeading.ForeColor = objcolor;
-            this.labelHeading.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.labelHeading.Font = labelFont;
             this.labelLatitude.Visible = bvisible;
             this.labelLatitude.ForeColor = objcolor;
-            this.labelLatitude.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.labelLatitude.Font = labelFont;
             this.labelLongitude.Visible = bvisible;
             this.labelLongitude.ForeColor = objcolor;
-            this.labelLongitude.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.labelLongitude.Font = labelFont;
             this.labelSpeed.Visible = bvisible;
             this.labelSpeed.ForeColor = objcolor;
-            this.labelSpeed.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.labelSpeed.Font = labelFont;
             this.lblCaption.Visible = bvisible;
             this.lblCaption.ForeColor = Color.FromArgb(0x9f, 0xd0, 0x39);
-            this.lblCaption.Font = new Font("Arial", 10f, FontStyle.Bold);
+            this.lblCaption.Font = captionFont;
             this.lblEngine.Visible = bvisible;
             this.lblEngine.ForeColor = objcolor;
-            this.lblEngine.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.lblEngine.Font = labelFont;
             this.lblHead.Visible = bvisible;
             this.lblHead.ForeColor = objcolor;
-            this.lblHead.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.lblHead.Font = labelFont;
             this.lblLat.Visible = bvisible;
             this.lblLat.ForeColor = objcolor;
-            this.lblLat.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.lblLat.Font = labelFont;
             this.lblLong.Visible = bvisible;
             this.lblLong.ForeColor = objcolor;
-            this.lblLong.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.lblLong.Font = labelFont;
             this.lblSpeed.Visible = bvisible;
             this.lblSpeed.ForeColor = objcolor;
-            this.lblSpeed.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.lblSpeed.Font = labelFont;
             this.linkLabelmap.Visible = bvisible;
             this.linkLabelmap.ForeColor = objcolor;
             this.linkLabelmap.LinkColor = objcolor;
-            this.linkLabelmap.Font = new Font("Arial", 8f, FontStyle.Bold);
+            this.linkLabelmap.Font = labelFont;
         }
 
         /// <summary>
@@ -222,9 +225,14 @@ namespace AceWatcher
         private void ChangeImage(string strbgimg, string strbtnimg)
         {
             this.BackgroundImageLayout = ImageLayout.Stretch;
-            Bitmap image = new Bitmap(Image.FromFile(strImagePath + strbgimg));
+            Image oldBackground = this.BackgroundImage, oldButton = this.btnDock.BackgroundImage;
+            Bitmap image;
+            using (Image file = Image.FromFile(strImagePath + strbgimg)) image = new Bitmap(file);
             this.BackgroundImage = image;
             this.btnDock.BackgroundImage = Image.FromFile(strImagePath + strbtnimg);
+            // The images replaced here are released with their files.
+            if (oldBackground != null) oldBackground.Dispose();
+            if (oldButton != null) oldButton.Dispose();
             // Any skin other than "Default" gets dark blue text. "Default" gets white.
             if (Skin != "Default")
             {

@@ -28,6 +28,9 @@ namespace AceWatcher
         public string newPassword = "";
         private string wifiStatus = "0";
         private string connClick;
+        // labelcolor runs on every refresh, so its fonts are made once.
+        private Font labelFont = new Font("Arial", 8.0f, FontStyle.Bold);
+        private Font captionFont = new Font("Arial", 10.0f, FontStyle.Bold);
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.GroupBox groupBox1;
@@ -89,9 +92,11 @@ namespace AceWatcher
                 // connClick holds the status seen when a button was clicked, so refreshes that
                 // still report that status leave the buttons alone. Example: Connect clicked at
                 // "Not Connected" keeps Connect disabled until a different status such as
-                // "Connecting..." arrives.
+                // "Connecting..." arrives; then it is cleared, so a later return to that status
+                // switches the buttons again.
                 if(connClick != wifiStatus)
                 {
+                    connClick = null;
                     switch (wifiStatus)
                     {
                         case "Not Connected":
@@ -132,23 +137,23 @@ namespace AceWatcher
         {
             this.labelLatitude.Visible = bvisible;
             this.labelLatitude.ForeColor = objcolor;
-            this.labelLatitude.Font = new Font("Arial", 8.0f, FontStyle.Bold);
+            this.labelLatitude.Font = labelFont;
 
             this.labelAPStatus.Visible = bvisible;
             this.labelAPStatus.ForeColor = objcolor;
-            this.labelAPStatus.Font = new Font("Arial", 8.0f, FontStyle.Bold);
+            this.labelAPStatus.Font = labelFont;
 
             this.lblCaption.Visible = bvisible;
             this.lblCaption.ForeColor = Color.FromArgb(159,208,57);
-            this.lblCaption.Font = new Font("Arial", 10.0f, FontStyle.Bold);
+            this.lblCaption.Font = captionFont;
 
             this.lblLat.Visible = bvisible;
             this.lblLat.ForeColor = objcolor;
-            this.lblLat.Font = new Font("Arial", 8.0f, FontStyle.Bold);
+            this.lblLat.Font = labelFont;
 
             this.lblAPStatus.Visible = bvisible;
             this.lblAPStatus.ForeColor = objcolor;
-            this.lblAPStatus.Font = new Font("Arial", 8.0f, FontStyle.Bold);
+            this.lblAPStatus.Font = labelFont;
 
         }
 
@@ -245,11 +250,17 @@ namespace AceWatcher
         {
             //Set Background Image
             this.BackgroundImageLayout = ImageLayout.Stretch;
-            Bitmap bmi = new Bitmap(Image.FromFile(strImagePath + strbgimg));
+            Image oldBackground = this.BackgroundImage, oldButton = btnDock.BackgroundImage;
+            Bitmap bmi;
+            using (Image file = Image.FromFile(strImagePath + strbgimg)) bmi = new Bitmap(file);
             this.BackgroundImage = bmi;
 
             //Set button image
             btnDock.BackgroundImage = Image.FromFile(strImagePath + strbtnimg);
+
+            // The images replaced here are released with their files.
+            if (oldBackground != null) oldBackground.Dispose();
+            if (oldButton != null) oldButton.Dispose();
 
             // Any skin other than "Default" gets dark blue labels; the caption colour is the same
             // for every skin.
@@ -375,6 +386,11 @@ namespace AceWatcher
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // The accessor made by a connect or disconnect ends its modem session with the form.
+            if (disposing && (accessor != null))
+            {
+                accessor.Shutdown();
             }
             base.Dispose(disposing);
         }

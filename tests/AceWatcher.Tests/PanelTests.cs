@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Blue.Windows;
@@ -22,9 +23,15 @@ namespace AceWatcher.Tests
                 Assert.Equal("0", Get<Label>(gps, "labelSpeed").Text);
                 Assert.Equal("1234", Get<Label>(gps, "LabelEngine").Text);
 
+                Image background = gps.BackgroundImage, dock = Get<PictureBox>(gps, "btnDock").BackgroundImage;
+                Font font = Get<Label>(gps, "labelLatitude").Font;
                 folder.SetState("900", "-3300001");
                 Raise(main, "timerPoll_Tick");
                 Assert.Equal("-3300001", Get<Label>(gps, "labelLatitude").Text);
+                // The reading before's images are released; its fonts are used again.
+                Assert.Throws<ArgumentException>(() => background.Width);
+                Assert.Throws<ArgumentException>(() => dock.Width);
+                Assert.Same(font, Get<Label>(gps, "labelLatitude").Font);
             }
         }
 
@@ -91,9 +98,21 @@ namespace AceWatcher.Tests
                 Get<ToolStripMenuItem>(main, "menuWiFi").PerformClick();
                 FrmWiFi wifi = Get<FrmWiFi>(main, "wifi");
                 Button connect = Get<Button>(wifi, "butConnect");
+                Image background = wifi.BackgroundImage, dock = Get<PictureBox>(wifi, "btnDock").BackgroundImage;
+                Font font = Get<Label>(wifi, "labelAPStatus").Font;
                 connect.PerformClick();
                 wifi.fillwifidata("AceNet", "Not Connected", Get<string>(wifi, "strImagePath"), "Default");
                 Assert.False(connect.Enabled);
+                // The refresh before's images are released; its fonts are used again.
+                Assert.Throws<ArgumentException>(() => background.Width);
+                Assert.Throws<ArgumentException>(() => dock.Width);
+                Assert.Same(font, Get<Label>(wifi, "labelAPStatus").Font);
+
+                // Once another status came, a return to the one seen at the click switches again.
+                wifi.fillwifidata("AceNet", "Connected", Get<string>(wifi, "strImagePath"), "Default");
+                wifi.fillwifidata("AceNet", "Not Connected", Get<string>(wifi, "strImagePath"), "Default");
+                Assert.True(connect.Visible && connect.Enabled);
+                Assert.False(Get<Button>(wifi, "btnDisconnect").Visible);
 
                 wifi.fillwifidata("None", "Not Connected", Get<string>(wifi, "strImagePath"), "Default");
                 Assert.False(connect.Enabled);
