@@ -6,6 +6,7 @@ source "$(dirname "$0")/stubs/stand-ins.sh"
 build || exit 1
 stop_stand_ins
 add_hosts_line
+site_certificate || exit 1
 ensure_display
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 bin=$ROOT/tests/AceWatcher.Tests/bin/Debug/net48

@@ -1,11 +1,13 @@
 # Sourced by start.sh and test.sh: builds the program and starts its stand-ins (see README).
 # The modem stand-in serves on 127.0.0.1 port $ACEWATCHER_MODEM_PORT (17011); the vendor site on
-# 127.0.0.1 port 80, reached as www.modemvendor.example through a line in /etc/hosts.
+# 127.0.0.1 port 443 over HTTPS, reached as www.modemvendor.example through a line in /etc/hosts,
+# with a certificate made here and added to Mono's trust store of this user.
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 OUT=$ROOT/001_AceWatcher/bin/Debug/net48
 export LD_LIBRARY_PATH=$OUT${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}
 export ALVALIO_SERVER=$OUT/AlvaLioServer.dll
 export MONO_IOMAP=all
+export VENDORSITE_PEM=$OUT/run/vendorsite.pem
 
 build() {
     dotnet build "$ROOT/AceWatcher.slnx" -v q -nologo "$@" || return 1
@@ -15,6 +17,16 @@ build() {
 # The vendor site's name goes to this machine.
 add_hosts_line() {
     grep -q 'www\.modemvendor\.example' /etc/hosts || echo '127.0.0.1 www.modemvendor.example' >> /etc/hosts
+}
+
+# The vendor site's certificate and key, made once and trusted by Mono.
+site_certificate() {
+    mkdir -p "$OUT/run"
+    [ -f "$VENDORSITE_PEM" ] && return 0
+    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=www.modemvendor.example \
+        -addext subjectAltName=DNS:www.modemvendor.example -keyout "$VENDORSITE_PEM.key" -out "$VENDORSITE_PEM.crt" 2>/dev/null || return 1
+    cert-sync --user "$VENDORSITE_PEM.crt" >/dev/null || return 1
+    cat "$VENDORSITE_PEM.key" "$VENDORSITE_PEM.crt" > "$VENDORSITE_PEM"
 }
 
 # A display: the one given, or a new Xvfb.
@@ -41,7 +53,8 @@ start_stand_ins() {
     mono "$ROOT/stubs/Modem/bin/Debug/net48/Modem.exe" "$OUT/run/modem-state.txt" > "$OUT/run/modem.log" 2>&1 &
     echo $! > "$OUT/run/modem.pid"
     add_hosts_line
-    python3 -m http.server 80 --bind 127.0.0.1 --directory "$ROOT/stubs/vendorsite" > "$OUT/run/vendorsite.log" 2>&1 &
+    site_certificate
+    python3 "$ROOT/stubs/vendorsite.py" "$ROOT/stubs/vendorsite" "$VENDORSITE_PEM" > "$OUT/run/vendorsite.log" 2>&1 &
     echo $! > "$OUT/run/vendorsite.pid"
     sleep 1
 }

@@ -14,8 +14,8 @@ namespace AceWatcher
     {
         // Web downloads
         private XmlDocument manifest;
-        const string FWweb_base = "http://www.modemvendor.example/support/firmware/current/";
-        const string PRLweb_base = "http://www.modemvendor.example/support/PRLs/current/";
+        const string FWweb_base = "https://www.modemvendor.example/support/firmware/current/";
+        const string PRLweb_base = "https://www.modemvendor.example/support/PRLs/current/";
 
         // bin files will be stored inside subdirectory "firmware" of current working directory
         const string FWlocal_base = "firmware/";
@@ -294,18 +294,22 @@ namespace AceWatcher
         }
         private void webfiledownload(string webUrl, string localDirectory, string srcFile, string destFile)
         {
+            string targetPath = null;
+            HttpWebResponse wesponse = null;
+            BinaryReader binary = null;
+            FileStream fileTOSave = null;
             try
             {
-                string targetPath = ResolveInsideFolder(localDirectory, destFile);
+                targetPath = ResolveInsideFolder(localDirectory, destFile);
                 UpdateStatus("start downloading " + srcFile + " file from " + webUrl);
                 HttpWebRequest reqweb = (HttpWebRequest)WebRequest.Create(webUrl + srcFile );
                 reqweb.Timeout = 20000;
                 reqweb.Proxy = new WebProxy();
-                HttpWebResponse wesponse = (HttpWebResponse)reqweb.GetResponse();
+                wesponse = (HttpWebResponse)reqweb.GetResponse();
                 UpdateStatus("downloading " + srcFile + " file from " + webUrl);
-                BinaryReader binary = new BinaryReader(wesponse.GetResponseStream());
+                binary = new BinaryReader(wesponse.GetResponseStream());
                 UpdateStatus("Creating " + srcFile + " file in " + localDirectory + " directory...");
-                FileStream fileTOSave = new FileStream(targetPath, FileMode.Create);
+                fileTOSave = new FileStream(targetPath, FileMode.Create);
                 byte[] bBuffer;
 
                 do
@@ -326,6 +330,10 @@ namespace AceWatcher
             }
             catch (Exception ex)
             {
+                // A file left open here is half-written, so it is closed and removed.
+                if (fileTOSave != null) { fileTOSave.Close(); File.Delete(targetPath); }
+                if (binary != null) binary.Close();
+                if (wesponse != null) wesponse.Close();
                 throw ex;
             }
         }
@@ -344,41 +352,50 @@ namespace AceWatcher
         private bool ComparePrlDefs(string srcXslDir, string webUrl, string srcFile)
         {
             System.Xml.XmlTextReader xrNewXsl = new System.Xml.XmlTextReader(webUrl + srcFile);
-            xrNewXsl.DtdProcessing = DtdProcessing.Ignore;
-            string strMajorNew = "";
-            while (xrNewXsl.Read())
+            System.Xml.XmlTextReader xrExistingXsl = null;
+            try
             {
-                switch (xrNewXsl.NodeType)
+                xrNewXsl.DtdProcessing = DtdProcessing.Ignore;
+                string strMajorNew = "";
+                while (xrNewXsl.Read())
                 {
-                    case XmlNodeType.Element: // The node is an element.
-                        if (xrNewXsl.Name == "version")
-                            if (xrNewXsl.HasAttributes)
-                                strMajorNew = xrNewXsl.GetAttribute("major");
-                        break;
+                    switch (xrNewXsl.NodeType)
+                    {
+                        case XmlNodeType.Element: // The node is an element.
+                            if (xrNewXsl.Name == "version")
+                                if (xrNewXsl.HasAttributes)
+                                    strMajorNew = xrNewXsl.GetAttribute("major");
+                            break;
+                    }
                 }
+                xrExistingXsl = new System.Xml.XmlTextReader(srcXslDir + "\\" + srcFile);
+                xrExistingXsl.DtdProcessing = DtdProcessing.Ignore;
+                string strMajorExisting = "";
+                while (xrExistingXsl.Read())
+                {
+                    switch (xrExistingXsl.NodeType)
+                    {
+                        case XmlNodeType.Element: // The node is an element.
+                            if (xrExistingXsl.Name == "version")
+                                if (xrExistingXsl.HasAttributes)
+                                    strMajorExisting = xrExistingXsl.GetAttribute("major");
+                            break;
+                    }
+                }
+                xrExistingXsl.Close();
+                xrExistingXsl = null;
+                xrNewXsl.Close();
+                xrNewXsl = null;
+                if (double.Parse(strMajorExisting, System.Globalization.CultureInfo.InvariantCulture) < double.Parse(strMajorNew, System.Globalization.CultureInfo.InvariantCulture))
+                    return true;
+                else
+                    return false;
             }
-            System.Xml.XmlTextReader xrExistingXsl = new System.Xml.XmlTextReader(srcXslDir + "\\" + srcFile);
-            xrExistingXsl.DtdProcessing = DtdProcessing.Ignore;
-            string strMajorExisting = "";
-            while (xrExistingXsl.Read())
+            finally
             {
-                switch (xrExistingXsl.NodeType)
-                {
-                    case XmlNodeType.Element: // The node is an element.
-                        if (xrExistingXsl.Name == "version")
-                            if (xrExistingXsl.HasAttributes)
-                                strMajorExisting = xrExistingXsl.GetAttribute("major");
-                        break;
-                }
+                if (xrExistingXsl != null) xrExistingXsl.Close();
+                if (xrNewXsl != null) xrNewXsl.Close();
             }
-            xrExistingXsl.Close();
-            xrExistingXsl = null;
-            xrNewXsl.Close();
-            xrNewXsl = null;
-            if (double.Parse(strMajorExisting, System.Globalization.CultureInfo.InvariantCulture) < double.Parse(strMajorNew, System.Globalization.CultureInfo.InvariantCulture))
-                return true;
-            else
-                return false;
         }
         /// <summary>
         /// Clean up any resources being used.

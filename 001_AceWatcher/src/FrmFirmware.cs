@@ -242,12 +242,14 @@ namespace AceWatcher
                 return null;
             }
             // open the file and read it all in
-            BinaryReader firmware = new BinaryReader(new FileStream(local_base + filename, FileMode.Open, FileAccess.Read));
-            FileInfo fi = new FileInfo(local_base + filename);
-            UpdateFWStatus("Applying " + filename + " (" + fi.Length.ToString() + " bytes)");
-            byte[] buffer = firmware.ReadBytes((int)fi.Length);
-            firmware.Close();
-            return buffer;
+            using (BinaryReader firmware = new BinaryReader(new FileStream(local_base + filename, FileMode.Open, FileAccess.Read)))
+            {
+                FileInfo fi = new FileInfo(local_base + filename);
+                UpdateFWStatus("Applying " + filename + " (" + fi.Length.ToString() + " bytes)");
+                byte[] buffer = firmware.ReadBytes((int)fi.Length);
+                firmware.Close();
+                return buffer;
+            }
         }
 
         private static bool IsInsideFolder(string baseDirectory, string fileName)

@@ -290,7 +290,7 @@ namespace AceWatcher
 				}
 				buttonUpdate.Enabled = false;
 			}
-			catch {}
+			catch { buttonUpdate.Enabled = false; }
 			labelStatus.Text = "Need MSL";
 			labelStatus.ForeColor = Color.Brown;
 		}

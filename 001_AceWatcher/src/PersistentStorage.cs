@@ -84,41 +84,47 @@ namespace AceWatcher
         private void Save()
         {
             XmlTextWriter xdoc = new XmlTextWriter(new System.IO.StreamWriter(path));
-            xdoc.Formatting = Formatting.Indented;
-            xdoc.Indentation = 4;
-            xdoc.WriteStartDocument();
-
-            xdoc.WriteStartElement("body");
-            xdoc.WriteElementString("modemAddress", modemAddress);
-            xdoc.WriteElementString("modemPassword", modemPassword);
-            // bool.ToString writes "True"/"False", which Convert.ToBoolean in Load parses back.
-            xdoc.WriteElementString("autoStartDUN", autoStartDUN.ToString());
-            xdoc.WriteElementString("dunConnection", dunConnection);
-            xdoc.WriteElementString("maintainConnection", maintainConnection.ToString());
-
-            xdoc.WriteStartElement("MRU");
-            foreach (string s in mruList)
+            try
             {
-                xdoc.WriteElementString("address", s);
+                xdoc.Formatting = Formatting.Indented;
+                xdoc.Indentation = 4;
+                xdoc.WriteStartDocument();
+
+                xdoc.WriteStartElement("body");
+                xdoc.WriteElementString("modemAddress", modemAddress);
+                xdoc.WriteElementString("modemPassword", modemPassword);
+                // bool.ToString writes "True"/"False", which Convert.ToBoolean in Load parses back.
+                xdoc.WriteElementString("autoStartDUN", autoStartDUN.ToString());
+                xdoc.WriteElementString("dunConnection", dunConnection);
+                xdoc.WriteElementString("maintainConnection", maintainConnection.ToString());
+
+                xdoc.WriteStartElement("MRU");
+                foreach (string s in mruList)
+                {
+                    xdoc.WriteElementString("address", s);
+                }
+                xdoc.WriteEndElement();
+
+                xdoc.WriteStartElement("mainWindow");
+                xdoc.WriteElementString("X", mainWindowLoc.X.ToString());
+                xdoc.WriteElementString("Y", mainWindowLoc.Y.ToString());
+                xdoc.WriteEndElement();
+                xdoc.WriteElementString("alwaysOnTop", alwaysOnTop.ToString());
+                xdoc.WriteElementString("showInTaskbar", showInTaskbar.ToString());
+                xdoc.WriteElementString("minimized", minimized.ToString());
+
+                //Skin
+                xdoc.WriteElementString("Skin", skin.ToString());
+
+                xdoc.WriteEndElement();
+                xdoc.WriteEndDocument();
             }
-            xdoc.WriteEndElement();
-
-            xdoc.WriteStartElement("mainWindow");
-            xdoc.WriteElementString("X", mainWindowLoc.X.ToString());
-            xdoc.WriteElementString("Y", mainWindowLoc.Y.ToString());
-            xdoc.WriteEndElement();
-            xdoc.WriteElementString("alwaysOnTop", alwaysOnTop.ToString());
-            xdoc.WriteElementString("showInTaskbar", showInTaskbar.ToString());
-            xdoc.WriteElementString("minimized", minimized.ToString());
-
-            //Skin
-            xdoc.WriteElementString("Skin", skin.ToString());
-
-            xdoc.WriteEndElement();
-            xdoc.WriteEndDocument();
-            // Close flushes and closes the underlying StreamWriter; without it the file may be
-            // left truncated.
-            xdoc.Close();
+            finally
+            {
+                // Close flushes and closes the underlying StreamWriter; without it the file may be
+                // left truncated.
+                xdoc.Close();
+            }
         }
         #endregion
 

@@ -134,8 +134,8 @@ namespace AceWatcher.Tests
         {
             string root = Path.Combine(folder.Root, "site");
             Copy(Path.Combine(Bin, "vendorsite"), root);
-            folder.Start("python3", "-m http.server 80 --bind 127.0.0.1 --directory " + root);
-            Assert.True(WaitFor(() => { try { new TcpClient("127.0.0.1", 80).Close(); return true; } catch (SocketException) { return false; } }, 10));
+            folder.Start("python3", "\"" + Bin + "vendorsite.py\" \"" + root + "\" \"" + Environment.GetEnvironmentVariable("VENDORSITE_PEM") + "\"");
+            Assert.True(WaitFor(() => { try { new TcpClient("127.0.0.1", 443).Close(); return true; } catch (SocketException) { return false; } }, 10));
             return Path.Combine(root, "support", "PRLs", "current");
         }
 
