@@ -41,7 +41,7 @@ ensure_display() {
 }
 
 stop_stand_ins() {
-    for pid in "$OUT"/run/*.pid; do [ -f "$pid" ] && kill "$(cat "$pid")" 2>/dev/null; rm -f "$pid"; done
+    for pid in "$OUT"/run/*.pid; do [ -f "$pid" ] && { kill "$(cat "$pid")" 2>/dev/null || true; }; rm -f "$pid"; done
     return 0
 }
 
