@@ -1,13 +1,13 @@
 # Sourced by start.sh and test.sh: builds the program and starts its stand-ins (see README).
 # The modem stand-in serves on 127.0.0.1 port $ACEWATCHER_MODEM_PORT (17011); the vendor site on
 # 127.0.0.1 port 443 over HTTPS, reached as www.modemvendor.example through a line in /etc/hosts,
-# with a certificate made here and added to Mono's trust store of this user.
+# with a certificate made once for this user and added to Mono's trust store of this user.
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 OUT=$ROOT/001_AceWatcher/bin/Debug/net48
 export LD_LIBRARY_PATH=$OUT${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}
 export ALVALIO_SERVER=$OUT/AlvaLioServer.dll
 export MONO_IOMAP=all
-export VENDORSITE_PEM=$OUT/run/vendorsite.pem
+export VENDORSITE_PEM=$HOME/.config/acewatcher/vendorsite.pem
 
 build() {
     dotnet build "$ROOT/AceWatcher.slnx" -v q -nologo "$@" || return 1
@@ -19,14 +19,18 @@ add_hosts_line() {
     grep -q 'www\.modemvendor\.example' /etc/hosts || echo '127.0.0.1 www.modemvendor.example' >> /etc/hosts
 }
 
-# The vendor site's certificate and key, made once and trusted by Mono.
+# The vendor site's certificate and key, made once for this user, and the certificate in Mono's
+# trust store of this user (a file named by its subject hash, as Mono reads it).
 site_certificate() {
-    mkdir -p "$OUT/run"
-    [ -f "$VENDORSITE_PEM" ] && return 0
-    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=www.modemvendor.example \
-        -addext subjectAltName=DNS:www.modemvendor.example -keyout "$VENDORSITE_PEM.key" -out "$VENDORSITE_PEM.crt" 2>/dev/null || return 1
-    cert-sync --user "$VENDORSITE_PEM.crt" >/dev/null || return 1
-    cat "$VENDORSITE_PEM.key" "$VENDORSITE_PEM.crt" > "$VENDORSITE_PEM"
+    if [ ! -f "$VENDORSITE_PEM" ]; then
+        mkdir -p "$(dirname "$VENDORSITE_PEM")"
+        openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=www.modemvendor.example \
+            -addext subjectAltName=DNS:www.modemvendor.example -keyout "$VENDORSITE_PEM" -out "$VENDORSITE_PEM.crt" 2>/dev/null || return 1
+        cat "$VENDORSITE_PEM.crt" >> "$VENDORSITE_PEM"
+    fi
+    local trust=$HOME/.config/.mono/new-certs/Trust
+    mkdir -p "$trust"
+    cp "$VENDORSITE_PEM.crt" "$trust/$(openssl x509 -noout -subject_hash -in "$VENDORSITE_PEM.crt").0"
 }
 
 # A display: the one given, or a new Xvfb.
