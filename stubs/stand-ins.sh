@@ -3,7 +3,7 @@
 # 127.0.0.1 port 443 over HTTPS, reached as www.modemvendor.example through a line in /etc/hosts,
 # with a certificate made once for this user and added to Mono's trust store of this user.
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
-OUT=$ROOT/001_AceWatcher/bin/Debug/net48
+OUT=$ROOT/AceWatcher/bin/Debug/net48
 export LD_LIBRARY_PATH=$OUT${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}
 export ALVALIO_SERVER=$OUT/AlvaLioServer.dll
 export MONO_IOMAP=all

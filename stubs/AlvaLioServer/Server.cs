@@ -1,5 +1,5 @@
 // Stand-in for the modem maker's native AlvaLio library (a COM server). The interop classes of
-// 002_AlvaLio reach these managed objects through stubs/ole32 (CoCreateInstance). It talks to a
+// AlvaLio reach these managed objects through stubs/ole32 (CoCreateInstance). It talks to a
 // modem over UDP on loopback addresses only; members that no code calls throw NotSupportedException.
 using System;
 using System.IO;
