@@ -170,21 +170,21 @@ namespace AceWatcher
             if (this.bDocked)
             {
                 ArrayList windows = StickyWindow.getWindows();
-                int num = 0;
-                int num2 = 0;
-                int num3 = 0;
+                int x = 0;
+                int y = 0;
+                int height = 0;
                 if (windows.Count >= 1)
                 {
                     // Only the last window in the list counts. Example: last at (100,200) with
                     // height 300 puts this panel at (100,495), overlapping by 5 px.
                     foreach (Form form in windows)
                     {
-                        num = form.Location.X;
-                        num2 = form.Location.Y - 5;
-                        num3 = form.Height;
+                        x = form.Location.X;
+                        y = form.Location.Y - 5;
+                        height = form.Height;
                     }
                 }
-                base.Location = new Point(num, num2 + num3);
+                base.Location = new Point(x, y + height);
                 StickyWindow.RegisterExternalReferenceForm(this);
                 this.sticky.StickGap = 15;
                 this.sticky.isChild = true;
@@ -196,24 +196,24 @@ namespace AceWatcher
             {
                 // Leaves the group before the list is read, then restacks the remaining windows.
                 StickyWindow.UnregisterExternalReferenceForm(this);
-                ArrayList list2 = StickyWindow.getWindows();
+                ArrayList windows = StickyWindow.getWindows();
                 int x = 0;
                 int y = 0;
                 int height = 0;
-                if (list2.Count >= 1)
+                if (windows.Count >= 1)
                 {
-                    foreach (Form form2 in list2)
+                    foreach (Form form in windows)
                     {
                         // The main window keeps its place. Every other window is moved under the
                         // one before it, each overlapping by 5 px. A non-main first window goes to
                         // (0,0).
-                        if (form2.Name != "FrmAceWatcher")
+                        if (form.Name != "FrmAceWatcher")
                         {
-                            form2.Location = new Point(x, y + height);
+                            form.Location = new Point(x, y + height);
                         }
-                        x = form2.Location.X;
-                        y = form2.Location.Y - 5;
-                        height = form2.Height;
+                        x = form.Location.X;
+                        y = form.Location.Y - 5;
+                        height = form.Height;
                     }
                 }
                 base.Location = new Point(x, y + height);
@@ -250,9 +250,9 @@ namespace AceWatcher
             if (map == null || !map.Visible)
             {
                 ArrayList windows = StickyWindow.getWindows();
-                int num = 0;
-                int num2 = 0;
-                int num3 = 0;
+                int x = 0;
+                int y = 0;
+                int width = 0;
                 if (windows.Count >= 1)
                 {
                     foreach (Form form in windows)
@@ -262,9 +262,9 @@ namespace AceWatcher
                         // opens at (0,0).
                         if (form.Name == "FrmAceWatcher")
                         {
-                            num = form.Location.X;
-                            num2 = form.Location.Y;
-                            num3 = form.Width;
+                            x = form.Location.X;
+                            y = form.Location.Y;
+                            width = form.Width;
                         }
                     }
                 }
@@ -273,7 +273,7 @@ namespace AceWatcher
                 if (currPos != null)
                 {
                     map = new FrmMap(currPos);
-                    map.Location = new Point(num + num3, num2);
+                    map.Location = new Point(x + width, y);
                     map.Show();
                 }
             }

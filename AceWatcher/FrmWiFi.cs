@@ -192,18 +192,18 @@ namespace AceWatcher
                 // The loop keeps only the last window's position, so the panel goes under the last
                 // registered window with a 5 px overlap. Example: last form at (100, 200), height
                 // 150, puts the panel at (100, 345). With no windows it goes to (0, 0).
-                int i = 0, j = 0, ii = 0;
+                int x = 0, y = 0, height = 0;
 
                 if (arrFrm.Count >= 1)
                 {
                     foreach (Form f in arrFrm)
                     {
-                        i = f.Location.X;
-                        j = f.Location.Y - 5;
-                        ii = f.Height;
+                        x = f.Location.X;
+                        y = f.Location.Y - 5;
+                        height = f.Height;
                     }
                 }
-                this.Location = new System.Drawing.Point(i, j + ii);
+                this.Location = new System.Drawing.Point(x, y + height);
                 StickyWindow.RegisterExternalReferenceForm(this);
 
                 this.sticky.StickGap = 15;
@@ -218,7 +218,7 @@ namespace AceWatcher
                 StickyWindow.UnregisterExternalReferenceForm(this);
 
                 ArrayList arrFrm = StickyWindow.getWindows();
-                int i = 0, j = 0, ii = 0;
+                int x = 0, y = 0, height = 0;
 
                 if (arrFrm.Count >= 1)
                 {
@@ -228,14 +228,14 @@ namespace AceWatcher
                         // one before it, in list order, with the same 5 px overlap.
                         if (f.Name != "FrmAceWatcher")
                         {
-                            f.Location = new System.Drawing.Point(i, j + ii);
+                            f.Location = new System.Drawing.Point(x, y + height);
                         }
-                        i = f.Location.X;
-                        j = f.Location.Y - 5;
-                        ii = f.Height;
+                        x = f.Location.X;
+                        y = f.Location.Y - 5;
+                        height = f.Height;
                     }
                 }
-                this.Location = new System.Drawing.Point(i, j + ii);
+                this.Location = new System.Drawing.Point(x, y + height);
 
                 ChangeImage("/background/bg_docked.bmp", "/BtnUndock.bmp");
 
@@ -284,21 +284,21 @@ namespace AceWatcher
                 string s = "";
 
                 ArrayList arrFrm = StickyWindow.getWindows();
-                int i = 0, j = 0, ii = 0;
+                int x = 0, y = 0, width = 0;
                 if (arrFrm.Count >= 1)
                 {
                     foreach (Form f in arrFrm)
                     {
                         if (f.Name == "FrmAceWatcher")
                         {
-                            i = f.Location.X;
-                            j = f.Location.Y;
-                            ii = f.Width;
+                            x = f.Location.X;
+                            y = f.Location.Y;
+                            width = f.Width;
                         }
                     }
                 }
                 this.map = new FrmMap(s);
-                this.map.Location = new Point(i + ii, j);
+                this.map.Location = new Point(x + width, y);
                 this.map.Show();
             }
             else
