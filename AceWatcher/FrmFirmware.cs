@@ -32,7 +32,7 @@ namespace AceWatcher
 		private System.Windows.Forms.ProgressBar pbrFWUpdate;
 		private System.Windows.Forms.Label labelStatus;
 		private System.Windows.Forms.TextBox textBoxNewFW;
-		private System.Windows.Forms.Label labelNewPRL;
+		private System.Windows.Forms.Label labelNewFW;
 		private System.Windows.Forms.TextBox textBoxCurFW;
 		private System.Windows.Forms.Label labelCurFW;
         private string hwstring = "";
@@ -361,7 +361,7 @@ namespace AceWatcher
             this.pbrFWUpdate = new System.Windows.Forms.ProgressBar();
             this.labelStatus = new System.Windows.Forms.Label();
             this.textBoxNewFW = new System.Windows.Forms.TextBox();
-            this.labelNewPRL = new System.Windows.Forms.Label();
+            this.labelNewFW = new System.Windows.Forms.Label();
             this.textBoxCurFW = new System.Windows.Forms.TextBox();
             this.labelCurFW = new System.Windows.Forms.Label();
             this.SuspendLayout();
@@ -414,15 +414,15 @@ namespace AceWatcher
             this.textBoxNewFW.Size = new System.Drawing.Size(212, 20);
             this.textBoxNewFW.TabIndex = 15;
             // 
-            // labelNewPRL
+            // labelNewFW
             // 
-            this.labelNewPRL.AutoSize = true;
-            this.labelNewPRL.Location = new System.Drawing.Point(9, 49);
-            this.labelNewPRL.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.labelNewPRL.Name = "labelNewPRL";
-            this.labelNewPRL.Size = new System.Drawing.Size(129, 13);
-            this.labelNewPRL.TabIndex = 14;
-            this.labelNewPRL.Text = "Firmware version to apply:";
+            this.labelNewFW.AutoSize = true;
+            this.labelNewFW.Location = new System.Drawing.Point(9, 49);
+            this.labelNewFW.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.labelNewFW.Name = "labelNewFW";
+            this.labelNewFW.Size = new System.Drawing.Size(129, 13);
+            this.labelNewFW.TabIndex = 14;
+            this.labelNewFW.Text = "Firmware version to apply:";
             // 
             // textBoxCurFW
             // 
@@ -453,7 +453,7 @@ namespace AceWatcher
             this.Controls.Add(this.pbrFWUpdate);
             this.Controls.Add(this.labelStatus);
             this.Controls.Add(this.textBoxNewFW);
-            this.Controls.Add(this.labelNewPRL);
+            this.Controls.Add(this.labelNewFW);
             this.Controls.Add(this.textBoxCurFW);
             this.Controls.Add(this.labelCurFW);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;

@@ -37,8 +37,8 @@ namespace AceWatcher
         private System.Windows.Forms.PictureBox btnDock;
         private System.Windows.Forms.PictureBox btnClose;
         private System.Windows.Forms.Label lblCaption;
-        private System.Windows.Forms.Label labelLatitude;
-        private System.Windows.Forms.Label lblLat;
+        private System.Windows.Forms.Label labelAvailableAP;
+        private System.Windows.Forms.Label lblAvailableAP;
         private System.Windows.Forms.Label lblAPStatus;
         private System.Windows.Forms.Label labelAPStatus;
         private System.Windows.Forms.Button butConnect;
@@ -78,7 +78,7 @@ namespace AceWatcher
             {
                 ChangeImage("/background/bg_undocked.bmp", "/BtnDock.bmp");
             }
-            this.labelLatitude.Text = strWiFiAvailAP;
+            this.labelAvailableAP.Text = strWiFiAvailAP;
             this.labelAPStatus.Text = strWiFiStatus;
             wifiStatus =  strWiFiStatus;
             // With no access point both actions are blocked and the status switch is skipped.
@@ -135,9 +135,9 @@ namespace AceWatcher
         }
         private void labelcolor(Color objcolor,bool bvisible)
         {
-            this.labelLatitude.Visible = bvisible;
-            this.labelLatitude.ForeColor = objcolor;
-            this.labelLatitude.Font = labelFont;
+            this.labelAvailableAP.Visible = bvisible;
+            this.labelAvailableAP.ForeColor = objcolor;
+            this.labelAvailableAP.Font = labelFont;
 
             this.labelAPStatus.Visible = bvisible;
             this.labelAPStatus.ForeColor = objcolor;
@@ -147,9 +147,9 @@ namespace AceWatcher
             this.lblCaption.ForeColor = Color.FromArgb(159,208,57);
             this.lblCaption.Font = captionFont;
 
-            this.lblLat.Visible = bvisible;
-            this.lblLat.ForeColor = objcolor;
-            this.lblLat.Font = labelFont;
+            this.lblAvailableAP.Visible = bvisible;
+            this.lblAvailableAP.ForeColor = objcolor;
+            this.lblAvailableAP.Font = labelFont;
 
             this.lblAPStatus.Visible = bvisible;
             this.lblAPStatus.ForeColor = objcolor;
@@ -403,8 +403,8 @@ namespace AceWatcher
             this.btnDock = new System.Windows.Forms.PictureBox();
             this.btnClose = new System.Windows.Forms.PictureBox();
             this.lblCaption = new System.Windows.Forms.Label();
-            this.labelLatitude = new System.Windows.Forms.Label();
-            this.lblLat = new System.Windows.Forms.Label();
+            this.labelAvailableAP = new System.Windows.Forms.Label();
+            this.lblAvailableAP = new System.Windows.Forms.Label();
             this.lblAPStatus = new System.Windows.Forms.Label();
             this.labelAPStatus = new System.Windows.Forms.Label();
             this.btnDisconnect = new System.Windows.Forms.Button();
@@ -480,29 +480,29 @@ namespace AceWatcher
             this.lblCaption.TabIndex = 20;
             this.lblCaption.Text = "WiFi Information";
             // 
-            // labelLatitude
+            // labelAvailableAP
             // 
-            this.labelLatitude.AutoSize = true;
-            this.labelLatitude.BackColor = System.Drawing.Color.Transparent;
-            this.labelLatitude.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.labelLatitude.Location = new System.Drawing.Point(150, 60);
-            this.labelLatitude.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.labelLatitude.Name = "labelLatitude";
-            this.labelLatitude.Size = new System.Drawing.Size(38, 13);
-            this.labelLatitude.TabIndex = 16;
-            this.labelLatitude.Text = "None";
+            this.labelAvailableAP.AutoSize = true;
+            this.labelAvailableAP.BackColor = System.Drawing.Color.Transparent;
+            this.labelAvailableAP.ForeColor = System.Drawing.SystemColors.ControlText;
+            this.labelAvailableAP.Location = new System.Drawing.Point(150, 60);
+            this.labelAvailableAP.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.labelAvailableAP.Name = "labelAvailableAP";
+            this.labelAvailableAP.Size = new System.Drawing.Size(38, 13);
+            this.labelAvailableAP.TabIndex = 16;
+            this.labelAvailableAP.Text = "None";
             // 
-            // lblLat
+            // lblAvailableAP
             // 
-            this.lblLat.AutoSize = true;
-            this.lblLat.BackColor = System.Drawing.Color.Transparent;
-            this.lblLat.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.lblLat.Location = new System.Drawing.Point(31, 60);
-            this.lblLat.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.lblLat.Name = "lblLat";
-            this.lblLat.Size = new System.Drawing.Size(70, 13);
-            this.lblLat.TabIndex = 15;
-            this.lblLat.Text = "Available AP:";
+            this.lblAvailableAP.AutoSize = true;
+            this.lblAvailableAP.BackColor = System.Drawing.Color.Transparent;
+            this.lblAvailableAP.ForeColor = System.Drawing.SystemColors.ControlText;
+            this.lblAvailableAP.Location = new System.Drawing.Point(31, 60);
+            this.lblAvailableAP.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.lblAvailableAP.Name = "lblAvailableAP";
+            this.lblAvailableAP.Size = new System.Drawing.Size(70, 13);
+            this.lblAvailableAP.TabIndex = 15;
+            this.lblAvailableAP.Text = "Available AP:";
             // 
             // lblAPStatus
             // 
@@ -555,8 +555,8 @@ namespace AceWatcher
             this.Controls.Add(this.btnDock);
             this.Controls.Add(this.btnClose);
             this.Controls.Add(this.lblCaption);
-            this.Controls.Add(this.labelLatitude);
-            this.Controls.Add(this.lblLat);
+            this.Controls.Add(this.labelAvailableAP);
+            this.Controls.Add(this.lblAvailableAP);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Margin = new System.Windows.Forms.Padding(2);
