@@ -295,7 +295,7 @@ namespace AceWatcher
         private void webfiledownload(string webUrl, string localDirectory, string srcFile, string destFile)
         {
             string targetPath = null;
-            HttpWebResponse wesponse = null;
+            HttpWebResponse response = null;
             BinaryReader binary = null;
             FileStream fileTOSave = null;
             try
@@ -305,9 +305,9 @@ namespace AceWatcher
                 HttpWebRequest reqweb = (HttpWebRequest)WebRequest.Create(webUrl + srcFile );
                 reqweb.Timeout = 20000;
                 reqweb.Proxy = new WebProxy();
-                wesponse = (HttpWebResponse)reqweb.GetResponse();
+                response = (HttpWebResponse)reqweb.GetResponse();
                 UpdateStatus("downloading " + srcFile + " file from " + webUrl);
-                binary = new BinaryReader(wesponse.GetResponseStream());
+                binary = new BinaryReader(response.GetResponseStream());
                 UpdateStatus("Creating " + srcFile + " file in " + localDirectory + " directory...");
                 fileTOSave = new FileStream(targetPath, FileMode.Create);
                 byte[] bBuffer;
@@ -324,7 +324,7 @@ namespace AceWatcher
                 fileTOSave = null;
                 binary.Close();
                 binary = null;
-                wesponse.Close();
+                response.Close();
 
                 UpdateStatus("Downloaded " + srcFile + " file into " + localDirectory + " directory.");
             }
@@ -333,7 +333,7 @@ namespace AceWatcher
                 // A file left open here is half-written, so it is closed and removed.
                 if (fileTOSave != null) { fileTOSave.Close(); File.Delete(targetPath); }
                 if (binary != null) binary.Close();
-                if (wesponse != null) wesponse.Close();
+                if (response != null) response.Close();
                 throw ex;
             }
         }

@@ -31,14 +31,14 @@ namespace AceWatcher
             {
                 string[] ll = pos.Split(",".ToCharArray());
                 int spos = 3;
-                if (ll.GetValue(0).ToString().IndexOfAny(new char[] { '+', '-' }) == -1)
+                if (ll[0].IndexOfAny(new char[] { '+', '-' }) == -1)
                     spos = 2;
-                ll.SetValue(ll.GetValue(0).ToString().Substring(0, spos) + "." + ll.GetValue(0).ToString().Substring(spos, ll.GetValue(0).ToString().Length - spos), 0);
+                ll[0] = ll[0].Substring(0, spos) + "." + ll[0].Substring(spos, ll[0].Length - spos);
                 spos = 4;
-                if (ll.GetValue(1).ToString().IndexOfAny(new char[] { '+', '-' }) == -1)
+                if (ll[1].IndexOfAny(new char[] { '+', '-' }) == -1)
                     spos = 3;
-                ll.SetValue(ll.GetValue(1).ToString().Substring(0, spos) + "." + ll.GetValue(1).ToString().Substring(spos, ll.GetValue(1).ToString().Length - spos), 1);
-                pos = string.Join(",", (string[])ll);
+                ll[1] = ll[1].Substring(0, spos) + "." + ll[1].Substring(spos, ll[1].Length - spos);
+                pos = string.Join(",", ll);
                 string reqStr = @"map_gm.htm" + "?" + pos;
                 webBrowser.Navigate(Application.StartupPath + @"\" + reqStr);
             }

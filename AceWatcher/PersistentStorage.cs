@@ -114,7 +114,7 @@ namespace AceWatcher
                 xdoc.WriteElementString("minimized", minimized.ToString());
 
                 //Skin
-                xdoc.WriteElementString("Skin", skin.ToString());
+                xdoc.WriteElementString("Skin", skin);
 
                 xdoc.WriteEndElement();
                 xdoc.WriteEndDocument();

@@ -6,10 +6,10 @@ namespace AlvaLio
 
     /// <summary>
     /// COM-imported coclass: the runtime creates the native object and routes every member to it,
-    /// so bodies stay extern. ClassInterface(0) means no class interface is generated; calls go
-    /// through IModemUtility.
+    /// so bodies stay extern. ClassInterfaceType.None means no class interface is generated; calls
+    /// go through IModemUtility.
     /// </summary>
-    [ComImport, Guid("4A516487-6D3B-4F6B-A9FF-9F9CCF6C0863"), TypeLibType((short) 2), ClassInterface((short) 0)]
+    [ComImport, Guid("4A516487-6D3B-4F6B-A9FF-9F9CCF6C0863"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None)]
     public class ModemUtilityClass : IModemUtility, ModemUtility
     {
         [DispId(1), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)]
@@ -33,7 +33,7 @@ namespace AlvaLio
     /// <summary>
     /// Dispatch-only event interface: handlers are matched by DispId, not by name or order.
     /// </summary>
-    [ComImport, Guid("DA5FD3A3-49DA-41FA-ACF7-123419E573D0"), TypeLibType((short) 0x1000), InterfaceType((short) 2)]
+    [ComImport, Guid("DA5FD3A3-49DA-41FA-ACF7-123419E573D0"), TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _IModemAsyncAccessorEvents
     {
         [DispId(1), MethodImpl(MethodImplOptions.InternalCall)]
@@ -43,7 +43,7 @@ namespace AlvaLio
     /// <summary>
     /// COM-imported coclass of the modem session; calls go through IModemAccessor.
     /// </summary>
-    [ComImport, Guid("4A39E911-8C56-4148-A30F-1B5CCCA96F87"), TypeLibType((short) 2), ClassInterface((short) 0)]
+    [ComImport, Guid("4A39E911-8C56-4148-A30F-1B5CCCA96F87"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None)]
     public class ModemAccessorClass : IModemAccessor, ModemAccessor
     {
         [DispId(1)]
