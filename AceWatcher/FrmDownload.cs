@@ -297,7 +297,7 @@ namespace AceWatcher
             string targetPath = null;
             HttpWebResponse response = null;
             BinaryReader binary = null;
-            FileStream fileTOSave = null;
+            FileStream fileToSave = null;
             try
             {
                 targetPath = ResolveInsideFolder(localDirectory, destFile);
@@ -309,19 +309,19 @@ namespace AceWatcher
                 UpdateStatus("downloading " + srcFile + " file from " + webUrl);
                 binary = new BinaryReader(response.GetResponseStream());
                 UpdateStatus("Creating " + srcFile + " file in " + localDirectory + " directory...");
-                fileTOSave = new FileStream(targetPath, FileMode.Create);
+                fileToSave = new FileStream(targetPath, FileMode.Create);
                 byte[] bBuffer;
 
                 do
                 {
                     bBuffer = binary.ReadBytes(0x10000);              // read in chunks of 64KB
-                    fileTOSave.Write(bBuffer, 0, bBuffer.Length);     // write to file handle 
+                    fileToSave.Write(bBuffer, 0, bBuffer.Length);     // write to file handle 
                 }
                 while (bBuffer.Length == 0x10000);
 
-                fileTOSave.Close();
+                fileToSave.Close();
                 UpdateStatus("Created " + srcFile + " file in " + localDirectory + " directory...");
-                fileTOSave = null;
+                fileToSave = null;
                 binary.Close();
                 binary = null;
                 response.Close();
@@ -331,7 +331,7 @@ namespace AceWatcher
             catch (Exception ex)
             {
                 // A file left open here is half-written, so it is closed and removed.
-                if (fileTOSave != null) { fileTOSave.Close(); File.Delete(targetPath); }
+                if (fileToSave != null) { fileToSave.Close(); File.Delete(targetPath); }
                 if (binary != null) binary.Close();
                 if (response != null) response.Close();
                 throw ex;

@@ -83,47 +83,47 @@ namespace AceWatcher
         /// </summary>
         private void Save()
         {
-            XmlTextWriter xdoc = new XmlTextWriter(new System.IO.StreamWriter(path));
+            XmlTextWriter writer = new XmlTextWriter(new System.IO.StreamWriter(path));
             try
             {
-                xdoc.Formatting = Formatting.Indented;
-                xdoc.Indentation = 4;
-                xdoc.WriteStartDocument();
+                writer.Formatting = Formatting.Indented;
+                writer.Indentation = 4;
+                writer.WriteStartDocument();
 
-                xdoc.WriteStartElement("body");
-                xdoc.WriteElementString("modemAddress", modemAddress);
-                xdoc.WriteElementString("modemPassword", modemPassword);
+                writer.WriteStartElement("body");
+                writer.WriteElementString("modemAddress", modemAddress);
+                writer.WriteElementString("modemPassword", modemPassword);
                 // bool.ToString writes "True"/"False", which Convert.ToBoolean in Load parses back.
-                xdoc.WriteElementString("autoStartDUN", autoStartDUN.ToString());
-                xdoc.WriteElementString("dunConnection", dunConnection);
-                xdoc.WriteElementString("maintainConnection", maintainConnection.ToString());
+                writer.WriteElementString("autoStartDUN", autoStartDUN.ToString());
+                writer.WriteElementString("dunConnection", dunConnection);
+                writer.WriteElementString("maintainConnection", maintainConnection.ToString());
 
-                xdoc.WriteStartElement("MRU");
+                writer.WriteStartElement("MRU");
                 foreach (string s in mruList)
                 {
-                    xdoc.WriteElementString("address", s);
+                    writer.WriteElementString("address", s);
                 }
-                xdoc.WriteEndElement();
+                writer.WriteEndElement();
 
-                xdoc.WriteStartElement("mainWindow");
-                xdoc.WriteElementString("X", mainWindowLoc.X.ToString());
-                xdoc.WriteElementString("Y", mainWindowLoc.Y.ToString());
-                xdoc.WriteEndElement();
-                xdoc.WriteElementString("alwaysOnTop", alwaysOnTop.ToString());
-                xdoc.WriteElementString("showInTaskbar", showInTaskbar.ToString());
-                xdoc.WriteElementString("minimized", minimized.ToString());
+                writer.WriteStartElement("mainWindow");
+                writer.WriteElementString("X", mainWindowLoc.X.ToString());
+                writer.WriteElementString("Y", mainWindowLoc.Y.ToString());
+                writer.WriteEndElement();
+                writer.WriteElementString("alwaysOnTop", alwaysOnTop.ToString());
+                writer.WriteElementString("showInTaskbar", showInTaskbar.ToString());
+                writer.WriteElementString("minimized", minimized.ToString());
 
                 //Skin
-                xdoc.WriteElementString("Skin", skin);
+                writer.WriteElementString("Skin", skin);
 
-                xdoc.WriteEndElement();
-                xdoc.WriteEndDocument();
+                writer.WriteEndElement();
+                writer.WriteEndDocument();
             }
             finally
             {
                 // Close flushes and closes the underlying StreamWriter; without it the file may be
                 // left truncated.
-                xdoc.Close();
+                writer.Close();
             }
         }
         #endregion
