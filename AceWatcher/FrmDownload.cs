@@ -29,7 +29,7 @@ namespace AceWatcher
         private System.Windows.Forms.CheckBox checkBoxPRL;
         private System.Windows.Forms.CheckBox checkBoxFW;
         private System.Windows.Forms.Label labelPRL;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelFW;
         private System.Windows.Forms.Button buttonDownload;
         private System.Windows.Forms.Button buttonCancel;
         private System.Windows.Forms.Label labelStatus;
@@ -424,7 +424,7 @@ namespace AceWatcher
             this.checkBoxPRL = new System.Windows.Forms.CheckBox();
             this.checkBoxFW = new System.Windows.Forms.CheckBox();
             this.labelPRL = new System.Windows.Forms.Label();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelFW = new System.Windows.Forms.Label();
             this.buttonDownload = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.labelStatus = new System.Windows.Forms.Label();
@@ -465,17 +465,17 @@ namespace AceWatcher
             this.labelPRL.Text = "Check \'PRL Files\'  and Click on \'Download to communicate with Contoso serv" +
                 "ers to check && download for new PRLs.";
             // 
-            // label1
+            // labelFW
             // 
-            this.label1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.label1.Location = new System.Drawing.Point(103, 20);
-            this.label1.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(167, 77);
-            this.label1.TabIndex = 3;
-            this.label1.Text = "Check \'Firmware Files\'  and Click on \'Download to communicate with Contoso" +
+            this.labelFW.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.labelFW.Location = new System.Drawing.Point(103, 20);
+            this.labelFW.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.labelFW.Name = "labelFW";
+            this.labelFW.Size = new System.Drawing.Size(167, 77);
+            this.labelFW.TabIndex = 3;
+            this.labelFW.Text = "Check \'Firmware Files\'  and Click on \'Download to communicate with Contoso" +
                 " servers to check && download for new Firmwares.";
-            this.label1.Visible = false;
+            this.labelFW.Visible = false;
             // 
             // buttonDownload
             // 
@@ -528,7 +528,7 @@ namespace AceWatcher
             this.Controls.Add(this.buttonDownload);
             this.Controls.Add(this.labelPRL);
             this.Controls.Add(this.checkBoxPRL);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.labelFW);
             this.Controls.Add(this.checkBoxFW);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));

@@ -28,7 +28,7 @@ namespace AceWatcher
 			this.pbrPRLUpdate = new System.Windows.Forms.ProgressBar();
 			this.buttonUpdate = new System.Windows.Forms.Button();
 			this.buttonCancel = new System.Windows.Forms.Button();
-			this.label1 = new System.Windows.Forms.Label();
+			this.labelPRLStatus = new System.Windows.Forms.Label();
 			this.textBoxPRLStatus = new System.Windows.Forms.TextBox();
 			this.SuspendLayout();
 			// 
@@ -147,15 +147,15 @@ namespace AceWatcher
 			this.buttonCancel.UseVisualStyleBackColor = true;
 			this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
 			// 
-			// label1
+			// labelPRLStatus
 			// 
-			this.label1.AutoSize = true;
-			this.label1.Location = new System.Drawing.Point(9, 9);
-			this.label1.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(118, 13);
-			this.label1.TabIndex = 12;
-			this.label1.Text = "Last PRL update status";
+			this.labelPRLStatus.AutoSize = true;
+			this.labelPRLStatus.Location = new System.Drawing.Point(9, 9);
+			this.labelPRLStatus.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+			this.labelPRLStatus.Name = "labelPRLStatus";
+			this.labelPRLStatus.Size = new System.Drawing.Size(118, 13);
+			this.labelPRLStatus.TabIndex = 12;
+			this.labelPRLStatus.Text = "Last PRL update status";
 			// 
 			// textBoxPRLStatus
 			// 
@@ -172,7 +172,7 @@ namespace AceWatcher
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(252, 233);
 			this.Controls.Add(this.textBoxPRLStatus);
-			this.Controls.Add(this.label1);
+			this.Controls.Add(this.labelPRLStatus);
 			this.Controls.Add(this.buttonCancel);
 			this.Controls.Add(this.buttonUpdate);
 			this.Controls.Add(this.pbrPRLUpdate);
@@ -210,7 +210,7 @@ namespace AceWatcher
 		private System.Windows.Forms.ProgressBar pbrPRLUpdate;
 		private System.Windows.Forms.Button buttonUpdate;
 		private System.Windows.Forms.Button buttonCancel;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label labelPRLStatus;
 		private System.Windows.Forms.TextBox textBoxPRLStatus;
 	}
 }
